@@ -566,7 +566,7 @@ public partial class MainScene : BaseScene, ITouchListener
 		}
 		else
 		{
-			ranger = base.SetRangerInit(rangerData, this.SelectRangerSlotNo, false);
+			ranger = this.SetRangerInit(rangerData, this.SelectRangerSlotNo, false);
 		}
 		ranger.GameObject.SetActive(true);
 		ranger.Position = this.SelectRanger.Position;
@@ -581,7 +581,7 @@ public partial class MainScene : BaseScene, ITouchListener
 			this.SelectRanger = null;
 			Resources.UnloadUnusedAssets();
 		}
-		base.InitRangerInfoUI(ranger, false);
+		this.InitRangerInfoUI(ranger, false);
 	}
 
 	private void SellEquipmentItem()

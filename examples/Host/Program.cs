@@ -1,0 +1,60 @@
+// The host: does Unity's part for a person playing here. It starts the engine stand-in on the first scene
+// (TitleScene), runs frames, and turns each typed line into the player's input.
+using System;
+using System.Globalization;
+using UnityEngine;
+
+class HostMain
+{
+    static void Main()
+    {
+        EngineLoop.Start("TitleScene");
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+                continue;
+            switch (words[0])
+            {
+                case "tap":
+                    GameObject target = words.Length > 1 ? EngineLoop.FindActive(words[1]) : null;
+                    if (target == null)
+                    {
+                        Console.WriteLine("no active object at " + (words.Length > 1 ? words[1] : ""));
+                        break;
+                    }
+                    UICamera.Tap(target);
+                    EngineLoop.Step();
+                    break;
+                case "touch":
+                    EngineLoop.Touch(Number(words, 1), Number(words, 2));
+                    EngineLoop.Run(2 * Time.deltaTime);
+                    break;
+                case "key":
+                    EngineLoop.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    EngineLoop.Step();
+                    break;
+                case "wait":
+                    EngineLoop.Run(Number(words, 1));
+                    break;
+                case "show":
+                    foreach (GameObject go in EngineLoop.AllObjects())
+                    {
+                        UILabel label = go.GetComponent<UILabel>();
+                        if (label != null && label.enabled && go.activeInHierarchy)
+                            Console.WriteLine(EngineLoop.PathOf(go) + ": " + label.text);
+                    }
+                    break;
+                default:
+                    Console.WriteLine("commands: tap PATH | touch X Y | key NAME | wait SECONDS | show");
+                    break;
+            }
+        }
+    }
+
+    static float Number(string[] words, int index)
+    {
+        return words.Length > index ? float.Parse(words[index], CultureInfo.InvariantCulture) : 0f;
+    }
+}

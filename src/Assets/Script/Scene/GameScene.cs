@@ -1,0 +1,165 @@
+using UnityEngine;
+
+// The game scene's script. It sits on the main camera object "Main" (camera, rigidbody, BGM audio),
+// holds what the scene wires in, and hosts GameMain, or MiniGameMain for the bonus stage.
+public class GameScene : BaseScene
+{
+    [System.Serializable]
+    public class GameMaterial
+    {
+        public Material BackgroundMaterial;
+        public Material RoadMaterial;
+        public Material WallMaterial;
+        public Material CharacterMaterial;
+    }
+
+    [System.Serializable]
+    public class GameUIWidget
+    {
+        public GameObject JumpButton;
+        public GameObject AttackButton;
+        public UISprite BlackBG;
+        public UILabel ContinueButtonLabel;
+        public UILabel ExitButtonLabel;
+        public UILabel PopupDescriptionLabel;
+        public UILabel PopupButtonLabel;
+        public UISprite ComboSprite;
+        public UILabel GoalScoreLabel;
+    }
+
+    [System.Serializable]
+    public class PopUpObject
+    {
+        public GameObject PopUp;
+    }
+
+    // the depth of the play plane (rangers, monsters, ground and items live on z = 5)
+    private const float PlayDepth = 5f;
+
+    public GameMaterial Materials;
+    public Camera Camera;
+    public GameUIWidget UIWidgets;
+    public PopUpObject PopUpObjects;
+    public MiniGameMain.MiniGameUIWidget MiniGameUIWidgets;
+    public MiniGameMain.GachaMachineUIWidget GachaMachineUIWidgets;
+
+    public GameObject LoadingCameara;
+    public GameObject LoadingMark;
+    public GameObject LoadingMegazord;
+    public GameObject LodingBG;
+    public GameObject NowLodingLabel;
+    public GameObject TooltipBorder;
+    public UILabel ToolTipLabel;
+
+    void Start()
+    {
+        Persistent.Init();
+        Init();
+
+        InitMainCamera();
+        InitMaterials();
+        CreateAnchor("UIAnchor_HP");
+        CreateAnchor("UIAnchor_Center");
+
+        if (Persistent.Static.IsMiniGameStart)
+        {
+            gameObject.AddComponent<MiniGameMain>().Init(this);
+        }
+        else
+        {
+            gameObject.AddComponent<GameMain>().Init(this);
+        }
+    }
+
+    // This object is the scene's main camera "Main": the controllers use its camera, rigidbody and audio.
+    private void InitMainCamera()
+    {
+        gameObject.name = "Main";
+        gameObject.tag = "MainCamera";
+
+        Camera mainCamera = gameObject.GetComponent<Camera>();
+        if (mainCamera == null)
+        {
+            mainCamera = gameObject.AddComponent<Camera>();
+        }
+        Camera = mainCamera;
+
+        if (gameObject.GetComponent<AudioSource>() == null)
+        {
+            gameObject.AddComponent<AudioSource>();
+        }
+
+        if (gameObject.GetComponent<Rigidbody>() == null)
+        {
+            Rigidbody cameraBody = gameObject.AddComponent<Rigidbody>();
+            cameraBody.useGravity = false;
+        }
+    }
+
+    private void InitMaterials()
+    {
+        if (Materials == null)
+        {
+            Materials = new GameMaterial();
+        }
+
+        if (Materials.BackgroundMaterial == null)
+        {
+            Materials.BackgroundMaterial = LoadMaterial("Material/Background");
+        }
+        if (Materials.RoadMaterial == null)
+        {
+            Materials.RoadMaterial = LoadMaterial("Material/Road");
+        }
+        if (Materials.WallMaterial == null)
+        {
+            Materials.WallMaterial = LoadMaterial("Material/Wall");
+        }
+        if (Materials.CharacterMaterial == null)
+        {
+            Materials.CharacterMaterial = LoadMaterial("Material/Character");
+        }
+    }
+
+    private Material LoadMaterial(string path)
+    {
+        return Resources.Load(path, typeof(Material)) as Material;
+    }
+
+    // the UI parents that CharacInfo (HP bars) and UILabelPool (floating labels) find by name
+    private void CreateAnchor(string anchorName)
+    {
+        if (GameObject.Find(anchorName) != null)
+        {
+            return;
+        }
+
+        GameObject anchor = new GameObject(anchorName);
+        anchor.transform.parent = transform;
+    }
+
+    // visible world height at the play plane
+    public float GetScreenHeight()
+    {
+        return Screen.height / GetPixelsPerUnit();
+    }
+
+    // world x of the left screen edge at the play plane
+    public float GetScreenMinX()
+    {
+        return Camera.transform.position.x - Screen.width * 0.5f / GetPixelsPerUnit();
+    }
+
+    // world x of the right screen edge at the play plane
+    public float GetScreenMaxX()
+    {
+        return Camera.transform.position.x + Screen.width * 0.5f / GetPixelsPerUnit();
+    }
+
+    private float GetPixelsPerUnit()
+    {
+        Vector3 center = Camera.transform.position;
+        center.z = PlayDepth;
+        return Camera.WorldToScreenPoint(center + Vector3.right).x - Camera.WorldToScreenPoint(center).x;
+    }
+}

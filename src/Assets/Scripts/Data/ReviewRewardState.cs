@@ -1,0 +1,5 @@
+public enum ReviewRewardState
+{
+    None = 0,
+    GetReward = 1,
+}

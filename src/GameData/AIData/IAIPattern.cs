@@ -1,0 +1,6 @@
+public interface IAIPattern
+{
+    void Init(AIController aiController);
+
+    void Update(float deltaTime);
+}

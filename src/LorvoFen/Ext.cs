@@ -1,0 +1,6 @@
+namespace LorvoFen.Ext
+{
+    public static class Ext
+    {
+    }
+}

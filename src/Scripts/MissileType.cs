@@ -1,0 +1,6 @@
+// Parabolic attacks fire arrows, Linear attacks fire magic.
+public enum MissileType
+{
+    Arrow,
+    Magic,
+}

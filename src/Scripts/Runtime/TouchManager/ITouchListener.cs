@@ -1,0 +1,5 @@
+// Receives the touch events raised by ITouchInterface
+public interface ITouchListener
+{
+    void OnTouchEvent(TouchEvent touchEvent, TouchInput touchInput);
+}

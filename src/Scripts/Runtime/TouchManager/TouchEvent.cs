@@ -1,0 +1,8 @@
+public enum TouchEvent
+{
+    Begin,
+    Move,
+    Stationary,
+    End,
+    Cancel,
+}

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.SocialPlatforms.ILocalUser (Unity Social API): the signed-in player of a social platform.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ILocalUser
+    {
+        bool authenticated { get; }
+
+        void Authenticate(Action<bool> callback);
+    }
+}

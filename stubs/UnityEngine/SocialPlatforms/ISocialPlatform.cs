@@ -1,0 +1,18 @@
+// Stand-in for UnityEngine.SocialPlatforms.ISocialPlatform (Unity Social API): a game service behind UnityEngine.Social.
+using System;
+
+namespace UnityEngine.SocialPlatforms
+{
+    public interface ISocialPlatform
+    {
+        ILocalUser localUser { get; }
+
+        void ReportScore(long score, string board, Action<bool> callback);
+
+        void ReportProgress(string achievementID, double progress, Action<bool> callback);
+
+        void ShowAchievementsUI();
+
+        void ShowLeaderboardUI();
+    }
+}
