@@ -28,7 +28,6 @@ public class GPGSManager
     public void LogOut()
     {
         PlayGamesPlatform.Instance.SignOut();
-        PlayerPrefs.SetInt("AutoLogin", 0);
     }
 
     public void LeaderboardShow()

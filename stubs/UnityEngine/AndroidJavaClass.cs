@@ -4,23 +4,20 @@ namespace UnityEngine
 {
     public class AndroidJavaClass : AndroidJavaObject
     {
-        private readonly string _javaClassName;
-
         public AndroidJavaClass(string className) : base(className)
         {
-            _javaClassName = className;
         }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {
-            if (_javaClassName == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity"
+            if (_className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity"
                 && typeof(FieldType) == typeof(AndroidJavaObject))
             {
                 AndroidJavaObject activity = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
                 SendProductsInfo();
                 return (FieldType)(object)activity;
             }
-            Debug.Log("AndroidJavaClass " + _javaClassName + "." + fieldName + ": no such field here");
+            Debug.Log("AndroidJavaClass " + _className + "." + fieldName + ": no such field here");
             return default(FieldType);
         }
     }

@@ -21,7 +21,7 @@ namespace UnityEngine
         private static readonly string[] ProductIds = { "ruby20", "ruby55", "ruby115", "ruby375", "ruby700" };
         private static readonly string[] ProductPrices = { "$0.99", "$2.99", "$5.99", "$17.99", "$29.99" };
 
-        private readonly string _className;
+        internal readonly string _className;
 
         public AndroidJavaObject(string className, params object[] args)
         {

@@ -83,6 +83,12 @@ namespace UnityEngine
             }
         }
 
+        internal override void CopyStateFrom(Component from, Dictionary<Object, Object> map)
+        {
+            base.CopyStateFrom(from, map);
+            _materialIsOwn = false;
+        }
+
         public Rigidbody attachedRigidbody
         {
             get
@@ -222,6 +228,7 @@ namespace UnityEngine
         private static readonly Vector3 DefaultGravity = new Vector3(0f, -9.81f * 3f, 0f);
         private static readonly Dictionary<long, Collider[]> _pairColliders = new Dictionary<long, Collider[]>();
         private static Dictionary<long, bool> _contacts = new Dictionary<long, bool>();
+        private static readonly Dictionary<int, Vector3[]> _staticBounds = new Dictionary<int, Vector3[]>();
 
         public static Vector3 gravity { get; set; }
 
@@ -271,9 +278,16 @@ namespace UnityEngine
                     }
                 }
             }
+            _staticBounds.Clear();
             foreach (Collider collider in colliders)
             {
                 attached[collider] = collider.attachedRigidbody;
+                if (attached[collider] == null)
+                {
+                    Vector3 min, max;
+                    collider.GetBounds(out min, out max);
+                    _staticBounds[collider._id] = new Vector3[] { min, max };
+                }
             }
 
             Dictionary<long, bool> contacts = new Dictionary<long, bool>();
@@ -393,8 +407,8 @@ namespace UnityEngine
         private static void Resolve(Collider moving, Collider solid, Body body)
         {
             Vector3 minA, maxA, minB, maxB;
-            moving.GetBounds(out minA, out maxA);
-            solid.GetBounds(out minB, out maxB);
+            BoundsOf(moving, out minA, out maxA);
+            BoundsOf(solid, out minB, out maxB);
             float overlapX = Math.Min(maxA.x, maxB.x) - Math.Max(minA.x, minB.x);
             float overlapY = Math.Min(maxA.y, maxB.y) - Math.Max(minA.y, minB.y);
             float overlapZ = Math.Min(maxA.z, maxB.z) - Math.Max(minA.z, minB.z);
@@ -424,11 +438,24 @@ namespace UnityEngine
         private static bool Overlap(Collider a, Collider b, float slack)
         {
             Vector3 minA, maxA, minB, maxB;
-            a.GetBounds(out minA, out maxA);
-            b.GetBounds(out minB, out maxB);
+            BoundsOf(a, out minA, out maxA);
+            BoundsOf(b, out minB, out maxB);
             return minA.x < maxB.x + slack && minB.x < maxA.x + slack
                 && minA.y < maxB.y + slack && minB.y < maxA.y + slack
                 && minA.z < maxB.z + slack && minB.z < maxA.z + slack;
+        }
+
+        // Static colliders' boxes are taken once per step.
+        private static void BoundsOf(Collider collider, out Vector3 min, out Vector3 max)
+        {
+            Vector3[] bounds;
+            if (_staticBounds.TryGetValue(collider._id, out bounds))
+            {
+                min = bounds[0];
+                max = bounds[1];
+                return;
+            }
+            collider.GetBounds(out min, out max);
         }
 
         private static long Key(Collider a, Collider b)

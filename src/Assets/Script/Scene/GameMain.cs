@@ -836,6 +836,8 @@ public class GameMain : MonoBehaviour, ITouchListener
     // The leader drops onto the first ground ahead that has ground behind it for the followers.
     private void DropLeader()
     {
+        // look for the ground from where the leader runs on screen (a new or revived leader may be far behind)
+        FirstRanger.SetPositionX(FirstRangerTargetX());
         GroundBlock dropGround = null;
         foreach (GroundBlock groundBlock in MapManager.GetCreateGroundXList())
         {

@@ -71,7 +71,8 @@ public class GameScene : BaseScene
         }
     }
 
-    // This object is the scene's main camera "Main": the controllers use its camera, rigidbody and audio.
+    // This object is the scene's main camera "Main": the controllers use its camera, rigidbody and audio
+    // (BaseScene.Init gives it the AudioSource).
     private void InitMainCamera()
     {
         gameObject.name = "Main";
@@ -83,11 +84,6 @@ public class GameScene : BaseScene
             mainCamera = gameObject.AddComponent<Camera>();
         }
         Camera = mainCamera;
-
-        if (gameObject.GetComponent<AudioSource>() == null)
-        {
-            gameObject.AddComponent<AudioSource>();
-        }
 
         if (gameObject.GetComponent<Rigidbody>() == null)
         {

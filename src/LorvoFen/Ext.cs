@@ -1,6 +1,0 @@
-namespace LorvoFen.Ext
-{
-    public static class Ext
-    {
-    }
-}
