@@ -31,6 +31,10 @@ class HostMain
                     EngineLoop.Touch(Number(words, 1), Number(words, 2));
                     EngineLoop.Run(2 * Time.deltaTime);
                     break;
+                case "swipe":
+                    EngineLoop.Drag(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
+                    EngineLoop.Run(3 * Time.deltaTime);
+                    break;
                 case "key":
                     EngineLoop.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                     EngineLoop.Step();
@@ -47,7 +51,7 @@ class HostMain
                     }
                     break;
                 default:
-                    Console.WriteLine("commands: tap PATH | touch X Y | key NAME | wait SECONDS | show");
+                    Console.WriteLine("commands: tap PATH | touch X Y | swipe X Y TOX TOY | key NAME | wait SECONDS | show");
                     break;
             }
         }

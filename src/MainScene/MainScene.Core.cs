@@ -102,6 +102,9 @@ public partial class MainScene : BaseScene, ITouchListener
         UIHelper.RegisterUIButtonHandler(MenuObjects.LeaderboardButton, gameObject, OnClickLeaderboardButton);
         UIHelper.RegisterUIButtonHandler(MenuObjects.AchievementsButton, gameObject, OnClickAchievementsButton);
         UIHelper.RegisterUIButtonHandler(MenuObjects.LobbyBackButton, gameObject, OnClickMoveLobby);
+        // The app-store button offers the review reward until it has been taken
+        MenuObjects.APStoreButton.SetActive(MyData.ReviewRewardState != ReviewRewardState.GetReward);
+        UIHelper.RegisterUIButtonHandler(MenuObjects.APStoreButton, gameObject, () => { MenuObjects.APStoreButton.SetActive(false); MoveReviewPage(); });
         // The confirmed upgrade (level up, or grade up at the top level) instead of the bare RangerLevelUp
         UIHelper.RegisterUIButtonHandler(RangerInfoObjects.UpgradeButton, gameObject, OnPressRangerUpgrade);
 

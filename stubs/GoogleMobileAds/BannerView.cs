@@ -27,10 +27,5 @@ namespace GoogleMobileAds.Api
         {
             IsShown = false;
         }
-
-        public void Destroy()
-        {
-            IsShown = false;
-        }
     }
 }

@@ -13,18 +13,5 @@ namespace GoogleMobileAds.Api
         {
             Debug.Log("AdMob: interstitial ad failed to load (no ads here)");
         }
-
-        public bool IsLoaded()
-        {
-            return false;
-        }
-
-        public void Show()
-        {
-        }
-
-        public void Destroy()
-        {
-        }
     }
 }

@@ -13,9 +13,7 @@ namespace UnityEngine
             if (_className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity"
                 && typeof(FieldType) == typeof(AndroidJavaObject))
             {
-                AndroidJavaObject activity = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
-                SendProductsInfo();
-                return (FieldType)(object)activity;
+                return (FieldType)(object)new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
             }
             Debug.Log("AndroidJavaClass " + _className + "." + fieldName + ": no such field here");
             return default(FieldType);

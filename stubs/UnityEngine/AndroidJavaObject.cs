@@ -1,11 +1,13 @@
 // Stand-in for UnityEngine.AndroidJavaObject (Unity's Android Java bridge), together with the game's Java side.
 // The only Java object the game reaches is the activity (UnityPlayer.currentActivity), which holds its billing
-// plugin. It answers the way that plugin does, by UnitySendMessage onto the object named "AndroidPluginManager":
-//  - when the game first gets the activity (the plugin starts up), it sends the product list, ProductsInfoResult
+// plugin. It answers each request the way that plugin does, by UnitySendMessage:
+//  - Call("ProductsInfo", ...) answers the store's product list to "AndroidPluginManager".ProductsInfoResult,
 //    "ruby20=$0.99 ruby55=$2.99 ... " (space-ended "id=price" tokens, the form IAPManager parses);
-//  - Call("InappPurchase", productId) answers InappPurchaseResult "Cancel": the purchase is never paid.
-//    TEST HOOK: a test may set AndroidJavaObject.NextPurchaseAnswer (for example "1=ruby20") to have the next
-//    purchase answered with that string instead; it is used once, then cleared. Only test code sets it.
+//  - Call("InappPurchase", productId) answers "AndroidPluginManager".InappPurchaseResult "Cancel": never paid;
+//  - Call("RestoreInAppItem", ...) answers "MainScene".CancelRestoreInAppItem: nothing bought to restore.
+//    TEST HOOK: a test may set AndroidJavaObject.NextPurchaseAnswer to have the next purchase answered with that
+//    string instead (for example "1=ruby20"), or the next restore answered CompleteRestoreInAppItem with it (a
+//    product id, for example "EcoinX2"); it is used once, then cleared. Only test code sets it.
 // A message to an object that does not exist is dropped, as Unity does. Other calls are logged and do nothing.
 using System.Text;
 
@@ -30,6 +32,11 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            if (methodName == "ProductsInfo")
+            {
+                SendProductsInfo();
+                return;
+            }
             if (methodName == "InappPurchase")
             {
                 string answer = NextPurchaseAnswer ?? "Cancel";
@@ -37,11 +44,18 @@ namespace UnityEngine
                 UnitySendMessage(ReceiverObjectName, "InappPurchaseResult", answer);
                 return;
             }
+            if (methodName == "RestoreInAppItem")
+            {
+                string restored = NextPurchaseAnswer;
+                NextPurchaseAnswer = null;
+                UnitySendMessage("MainScene", restored == null ? "CancelRestoreInAppItem" : "CompleteRestoreInAppItem", restored);
+                return;
+            }
             Debug.Log("AndroidJavaObject " + _className + "." + methodName + ": no Java side for it here");
         }
 
-        // The plugin's start-up message: the store's product list.
-        internal static void SendProductsInfo()
+        // The answer to the product list request: the store's products and prices.
+        private static void SendProductsInfo()
         {
             StringBuilder products = new StringBuilder();
             for (int i = 0; i < ProductIds.Length; i++)

@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine's legacy Animation (Unity engine): clips by name with a length; a clip that doesn't loop stops at its end.
+// Stand-in for UnityEngine's legacy Animation (Unity engine): clips by name with a length; a clip that doesn't loop stops at its end;
+// a cross-fade lets the other clips play on for the fade length.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -21,6 +22,8 @@ namespace UnityEngine
     public class AnimationState
     {
         internal bool _playing;
+        // seconds left until a clip being faded out stops (0: not fading)
+        internal float _fadeOut;
 
         internal AnimationState(AnimationClip clip, string name)
         {
@@ -82,32 +85,51 @@ namespace UnityEngine
             {
                 return false;
             }
-            foreach (AnimationState other in _states)
-            {
-                if (other != state)
-                {
-                    other._playing = false;
-                    other.time = 0f;
-                }
-            }
-            state._playing = true;
-            return true;
+            return CrossFade(state, 0f);
         }
 
-        // Without blending the fade is immediate.
         public void CrossFade(string animation)
         {
-            Play(animation, PlayMode.StopSameLayer);
+            CrossFade(animation, 0.3f);
         }
 
         public void CrossFade(string animation, float fadeLength)
         {
-            Play(animation, PlayMode.StopSameLayer);
+            CrossFade(animation, fadeLength, PlayMode.StopSameLayer);
         }
 
         public void CrossFade(string animation, float fadeLength, PlayMode mode)
         {
-            Play(animation, mode);
+            AnimationState state = Find(animation);
+            if (state != null)
+            {
+                CrossFade(state, fadeLength);
+            }
+        }
+
+        // The other clips stop at once, or play on while they fade out (a fade already under way keeps its end).
+        private bool CrossFade(AnimationState state, float fadeLength)
+        {
+            foreach (AnimationState other in _states)
+            {
+                if (other == state || !other._playing)
+                {
+                    continue;
+                }
+                if (fadeLength <= 0f)
+                {
+                    other._playing = false;
+                    other._fadeOut = 0f;
+                    other.time = 0f;
+                }
+                else if (other._fadeOut <= 0f || other._fadeOut > fadeLength)
+                {
+                    other._fadeOut = fadeLength;
+                }
+            }
+            state._playing = true;
+            state._fadeOut = 0f;
+            return true;
         }
 
         public void Stop()
@@ -115,6 +137,7 @@ namespace UnityEngine
             foreach (AnimationState state in _states)
             {
                 state._playing = false;
+                state._fadeOut = 0f;
                 state.time = 0f;
             }
         }
@@ -125,6 +148,7 @@ namespace UnityEngine
             if (state != null)
             {
                 state._playing = false;
+                state._fadeOut = 0f;
                 state.time = 0f;
             }
         }
@@ -148,9 +172,16 @@ namespace UnityEngine
                 }
                 state.time += deltaTime * state.speed;
                 WrapMode mode = state.wrapMode == WrapMode.Default ? wrapMode : state.wrapMode;
-                if (mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever && state.time >= state.length)
+                bool faded = false;
+                if (state._fadeOut > 0f)
+                {
+                    state._fadeOut -= deltaTime;
+                    faded = state._fadeOut <= 0f;
+                }
+                if (faded || (mode != WrapMode.Loop && mode != WrapMode.PingPong && mode != WrapMode.ClampForever && state.time >= state.length))
                 {
                     state._playing = false;
+                    state._fadeOut = 0f;
                     state.time = 0f;
                 }
             }

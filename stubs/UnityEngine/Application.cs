@@ -177,10 +177,12 @@ namespace UnityEngine
         public Vector2 position { get { return _position; } }
     }
 
-    // A queued tap is a touch (and mouse button 0) that begins in one frame and ends in the next.
+    // A queued tap is a touch (and mouse button 0) that begins in one frame and ends in the next;
+    // a queued drag begins in one frame, moves to its end point in the next and ends in the one after.
     public static class Input
     {
-        private static readonly Queue<Vector2> _taps = new Queue<Vector2>();
+        private static readonly Queue<Vector2[]> _taps = new Queue<Vector2[]>();
+        private static Vector2[] _current;
         private static readonly List<KeyCode> _keysQueued = new List<KeyCode>();
         private static readonly List<KeyCode> _keysDown = new List<KeyCode>();
         private static Touch[] _touches = new Touch[0];
@@ -201,7 +203,17 @@ namespace UnityEngine
 
         internal static void QueueTouch(float x, float y)
         {
-            _taps.Enqueue(new Vector2(x, y));
+            _taps.Enqueue(new Vector2[] { new Vector2(x, y) });
+        }
+
+        internal static void QueueDrag(float x, float y, float toX, float toY)
+        {
+            _taps.Enqueue(new Vector2[] { new Vector2(x, y), new Vector2(toX, toY) });
+        }
+
+        internal static void PointAt(Vector3 position)
+        {
+            _mousePosition = position;
         }
 
         internal static void QueueKey(KeyCode key)
@@ -225,7 +237,13 @@ namespace UnityEngine
             _keysDown.AddRange(_keysQueued);
             _keysQueued.Clear();
             _mouseDown = _mouseUp = false;
-            if (_touches.Length > 0 && _touches[0]._phase == TouchPhase.Began)
+            if (_touches.Length > 0 && _touches[0]._phase == TouchPhase.Began && _current.Length > 1)
+            {
+                _touches[0]._phase = TouchPhase.Moved;
+                _touches[0]._position = _current[1];
+                _mousePosition = new Vector3(_current[1].x, _current[1].y, 0f);
+            }
+            else if (_touches.Length > 0 && (_touches[0]._phase == TouchPhase.Began || _touches[0]._phase == TouchPhase.Moved))
             {
                 _touches[0]._phase = TouchPhase.Ended;
                 _mouseHeld = false;
@@ -233,7 +251,8 @@ namespace UnityEngine
             }
             else if (_taps.Count > 0)
             {
-                Vector2 position = _taps.Dequeue();
+                _current = _taps.Dequeue();
+                Vector2 position = _current[0];
                 Touch touch = new Touch();
                 touch._phase = TouchPhase.Began;
                 touch._position = position;

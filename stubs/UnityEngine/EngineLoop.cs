@@ -99,6 +99,12 @@ namespace UnityEngine
             Input.QueueTouch(x, y);
         }
 
+        // A touch that begins at (x, y), moves to (toX, toY) in the next frame and ends in the one after.
+        public static void Drag(float x, float y, float toX, float toY)
+        {
+            Input.QueueDrag(x, y, toX, toY);
+        }
+
         public static void Key(KeyCode key)
         {
             Input.QueueKey(key);
@@ -244,6 +250,7 @@ namespace UnityEngine
             {
                 Component component = root.AddComponentQuietly(type);
                 FieldFill.Fill(component, false);
+                Resources.MergeScene(root);
                 // The scene's own object carries the AudioSource its BGM plays on (gameObject.audio).
                 root.AddComponentQuietly(typeof(AudioSource));
             }

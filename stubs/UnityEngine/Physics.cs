@@ -229,6 +229,8 @@ namespace UnityEngine
         private static readonly Dictionary<long, Collider[]> _pairColliders = new Dictionary<long, Collider[]>();
         private static Dictionary<long, bool> _contacts = new Dictionary<long, bool>();
         private static readonly Dictionary<int, Vector3[]> _staticBounds = new Dictionary<int, Vector3[]>();
+        // bodies that ended the last step resting on a top
+        private static HashSet<Rigidbody> _resting = new HashSet<Rigidbody>(ReferenceEqualityComparer.Instance);
 
         public static Vector3 gravity { get; set; }
 
@@ -242,6 +244,7 @@ namespace UnityEngine
             gravity = DefaultGravity;
             _contacts = new Dictionary<long, bool>();
             _pairColliders.Clear();
+            _resting.Clear();
         }
 
         private class Body
@@ -326,6 +329,18 @@ namespace UnityEngine
                 }
             }
 
+            // A body that rested on a top and stays on one (running onto the next block) meets it at rest,
+            // not with the velocity of this step's gravity.
+            foreach (Body body in bodies.Values)
+            {
+                Vector3 velocity = body.Rigidbody.velocity;
+                if (body.Landed && velocity.y < 0f && _resting.Contains(body.Rigidbody))
+                {
+                    velocity.y = 0f;
+                    body.Rigidbody.velocity = velocity;
+                }
+            }
+
             foreach (Collider[] pair in pairs)
             {
                 long key = Key(pair[0], pair[1]);
@@ -349,8 +364,13 @@ namespace UnityEngine
             _contacts = contacts;
 
             // The messages saw the velocity of the impact; now the body rests on what it met.
+            _resting = new HashSet<Rigidbody>(ReferenceEqualityComparer.Instance);
             foreach (Body body in bodies.Values)
             {
+                if (body.Landed)
+                {
+                    _resting.Add(body.Rigidbody);
+                }
                 Vector3 velocity = body.Rigidbody.velocity;
                 if (body.Landed && velocity.y < 0f)
                 {

@@ -23,6 +23,11 @@
 //   property a count of blank materials). Clip: name, length in seconds, loop="true" for a looping clip.
 //
 // A loaded prefab is an inactive template (not in the scene, no messages) that Instantiate clones into the scene.
+//
+// Scene placeholders: after a scene's serialized-field fill, Assets/Resources/Scenes/<SceneName>.xml (same form, root
+// <GameObject name="<SceneName>">), if present, is merged onto the scene root by name: each child <GameObject> matches
+// the existing child of that name (built if absent) and is merged in turn; each <Component> is added where the object
+// has none of that type. It holds only the components and children of scene objects that the code looks up.
 // A missing asset is a blank one of the asked type; for the untyped Load, a missing "Sound/..." is a blank AudioClip,
 // a missing "Data/..." or "Stage/..." is null, anything else a blank GameObject template. Assets are cached per path.
 using System;
@@ -151,9 +156,46 @@ namespace UnityEngine
             return null;
         }
 
-        private static GameObject Build(XElement element, Transform parent, string defaultName)
+        // Merges Scenes/<root's name>.xml, if present, onto a loaded scene (see the top of this file).
+        internal static void MergeScene(GameObject root)
         {
-            GameObject go = new GameObject((string)element.Attribute("name") ?? defaultName, true);
+            string file = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Scenes", root.name + ".xml");
+            if (File.Exists(file))
+            {
+                Merge(XDocument.Load(file).Root, root);
+            }
+        }
+
+        private static void Merge(XElement element, GameObject go)
+        {
+            foreach (XElement child in element.Elements())
+            {
+                if (child.Name == "GameObject")
+                {
+                    Transform existing = go.transform.Find((string)child.Attribute("name"));
+                    if (existing != null)
+                    {
+                        Merge(child, existing.gameObject);
+                    }
+                    else
+                    {
+                        Build(child, go.transform, "GameObject", false);
+                    }
+                }
+                else if (child.Name == "Component")
+                {
+                    Type type = EngineLoop.FindType((string)child.Attribute("type"));
+                    if (type == null || go.GetComponent(type) == null)
+                    {
+                        AddComponent(go, child);
+                    }
+                }
+            }
+        }
+
+        private static GameObject Build(XElement element, Transform parent, string defaultName, bool template = true)
+        {
+            GameObject go = new GameObject((string)element.Attribute("name") ?? defaultName, template);
             string layer = (string)element.Attribute("layer");
             if (layer != null)
             {
@@ -184,7 +226,7 @@ namespace UnityEngine
             {
                 if (child.Name == "GameObject")
                 {
-                    Build(child, t, "GameObject");
+                    Build(child, t, "GameObject", template);
                 }
                 else if (child.Name == "Component")
                 {

@@ -14,8 +14,10 @@ static class Game
         Environment.SetEnvironmentVariable("PROGRAM_PREFS_DIR", folder);
     }
 
+    // A new start of the app: the game's statics begin anew, as they would in a new process.
     public static void StartTitle()
     {
+        MessagePanelComponent.IsCreate = false;
         EngineLoop.Start("TitleScene");
         EngineLoop.Run(0.5f);
     }

@@ -279,6 +279,8 @@ public class UserData
     public void AddPlayCount()
     {
         _playCount++;
+        // every MiniGamePlayCount-th play is the bonus stage: GameScene then hosts MiniGameMain, which clears the flag
+        Persistent.Static.IsMiniGameStart = _playCount % Const.MiniGamePlayCount == 0;
     }
 
     private static void LoadIdList(string text, List<int> idList)

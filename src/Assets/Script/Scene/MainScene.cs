@@ -712,6 +712,8 @@ public partial class MainScene : BaseScene, ITouchListener
 		}
 
 		SelectRanger.RangerData.OpenSlotCount = SelectRanger.RangerData.OpenSlotCount + 1;
+		GoodsObjects.Gold.text = MyData.Gold.ToString();
+		GoodsObjects.Cash.text = MyData.Cash.ToString();
 		MyData.Save(false);
 		InitRangerInfoUI(SelectRanger, true);
 	}

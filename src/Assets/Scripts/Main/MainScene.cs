@@ -298,6 +298,7 @@ public partial class MainScene : BaseScene, ITouchListener
 		this.GoodsObjects.RewardPoint.text = this.MyData.RewardPoint.ToString();
 		this.CheckCharacterAchievement();
 		this.RangerSelectButtonUpdate();
+		this.MyData.Save(false);
 	}
 
 	private void RangerBuyUIUpdate()

@@ -367,6 +367,7 @@ public partial class MainScene : BaseScene, ITouchListener
 
     private IEnumerator GatchaStart(RangerData rangerData, EquipItemDesc equipItemDesc, GachaType gachaType)
     {
+        MyData.Save(false);
         this.GoodsObjects.RewardPoint.text = MyData.RewardPoint.ToString();
 
         this.GachaObjects.BlackBG.gameObject.SetActive(true);
