@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine's legacy Animation (Unity engine): clips by name with a length; a clip that doesn't loop stops at its end;
-// a cross-fade lets the other clips play on for the fade length.
+// Stand-in for UnityEngine's legacy Animation (Unity engine): clips by name with a length; a clip that doesn't loop stops at its end; a cross-fade lets the others play on for the fade length.
 using System.Collections.Generic;
 
 namespace UnityEngine
