@@ -10,7 +10,7 @@ class HostMain
     {
         EngineLoop.Start("TitleScene");
         string line;
-        while ((line = Console.ReadLine()) != null)
+        while (!Application.isQuitRequested && (line = Console.ReadLine()) != null)
         {
             string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)

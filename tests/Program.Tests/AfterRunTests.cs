@@ -87,7 +87,7 @@ public class AfterRunTests
     }
 
     [Fact]
-    public void OnlyTheHundredthStartIsTheBonusStage()
+    public void TheStartBeforeTheHundredthIsARun()
     {
         Game.NewSave();
         Game.StartTitle();

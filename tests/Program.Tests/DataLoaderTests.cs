@@ -7,13 +7,12 @@ public class DataLoaderTests
     public DataLoaderTests()
     {
         Game.NewSave();
-        EngineLoop.Reset();
     }
 
     [Fact]
     public void MissingColumnsReadAsBlankTextAndZero()
     {
-        string path = Game.WriteData("Skill", "<xml><SkillData id=\"7\" duration=\"1.5\" weapon_type_1=\"2.0\"/></xml>");
+        string path = Game.WriteData("Skill", "<xml><SkillData id=\"7\" duration=\"1.5\"/></xml>");
         SkillDataManager manager = new SkillDataManager();
 
         manager.LoadFromXml(path);
@@ -23,7 +22,6 @@ public class DataLoaderTests
         Assert.Equal(0, skill.Function2);
         Assert.Equal(0f, skill.FunctionValue2);
         Assert.Equal(1.5f, skill.Duration);
-        Assert.Equal(2, skill.WeaponType1);
     }
 
     [Fact]

@@ -12,6 +12,7 @@ static class Game
     {
         string folder = Path.Combine(Path.GetTempPath(), "program-tests", Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("PROGRAM_PREFS_DIR", folder);
+        EngineLoop.Reset();
     }
 
     // A new start of the app: the game's statics begin anew, as they would in a new process.

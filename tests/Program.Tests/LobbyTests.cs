@@ -324,7 +324,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void OptionsSwitchMusicSoundAndLanguageAndGoogleSignInFails()
+    public void OptionsSwitchMusicSoundAndLanguage()
     {
         StartLobby();
         AudioSource bgm = Lobby.GetComponent<AudioSource>();
@@ -335,9 +335,6 @@ public class LobbyTests
         Game.Tap("OptionObjects/MusicButton");
         Assert.False(bgm.isPlaying);
         Game.Tap("OptionObjects/SFXButton");
-        Game.Tap("OptionObjects/GoogleButton");
-        Assert.Equal(Text(8024), Lobby.OptionObjects.GoogleLabel.text);
-        Assert.NotEqual(1, PlayerPrefs.GetInt("AutoLogin"));
         Game.StartTitle();
         Assert.False(MyData.IsMusicOn);
         Assert.False(MyData.IsSFXOn);

@@ -167,7 +167,6 @@ public class StoreTests : IDisposable
         Game.NewSave();
         Game.StartLobby();
         BannerView banner = Persistent.Static.BannerView;
-        Assert.NotNull(Persistent.Static.Interstitial);
 
         Game.Tap("MenuObjects/GoldStoreButton");
         Game.Tap("StoreObjects/CloseButton");

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// Common base of TitleScene, MainScene and ResultScene
+// Common base of the scene scripts (TitleScene, MainScene, ResultScene, GameScene)
 public class BaseScene : MonoBehaviour
 {
     public BaseSceneObjectGroup BaseSceneObjects;

@@ -89,14 +89,7 @@ namespace Helper
                 return 0;
             }
 
-            int result;
-            if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result))
-            {
-                return result;
-            }
-
-            // Accepts "1.0" for an int, as the data sheets export whole numbers with a decimal point.
-            return (int)double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
+            return int.Parse(value, NumberStyles.Integer, CultureInfo.InvariantCulture);
         }
     }
 }

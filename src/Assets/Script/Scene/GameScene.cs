@@ -57,7 +57,6 @@ public class GameScene : BaseScene
         Init();
 
         InitMainCamera();
-        InitMaterials();
         CreateAnchor("UIAnchor_HP");
         CreateAnchor("UIAnchor_Center");
 
@@ -92,44 +91,9 @@ public class GameScene : BaseScene
         }
     }
 
-    private void InitMaterials()
-    {
-        if (Materials == null)
-        {
-            Materials = new GameMaterial();
-        }
-
-        if (Materials.BackgroundMaterial == null)
-        {
-            Materials.BackgroundMaterial = LoadMaterial("Material/Background");
-        }
-        if (Materials.RoadMaterial == null)
-        {
-            Materials.RoadMaterial = LoadMaterial("Material/Road");
-        }
-        if (Materials.WallMaterial == null)
-        {
-            Materials.WallMaterial = LoadMaterial("Material/Wall");
-        }
-        if (Materials.CharacterMaterial == null)
-        {
-            Materials.CharacterMaterial = LoadMaterial("Material/Character");
-        }
-    }
-
-    private Material LoadMaterial(string path)
-    {
-        return Resources.Load(path, typeof(Material)) as Material;
-    }
-
     // the UI parents that CharacInfo (HP bars) and UILabelPool (floating labels) find by name
     private void CreateAnchor(string anchorName)
     {
-        if (GameObject.Find(anchorName) != null)
-        {
-            return;
-        }
-
         GameObject anchor = new GameObject(anchorName);
         anchor.transform.parent = transform;
     }

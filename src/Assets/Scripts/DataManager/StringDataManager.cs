@@ -36,7 +36,7 @@ public class StringDataManager
         return true;
     }
 
-    // The text in the current language, else in English, else ""; formatted with args when there are any.
+    // The text in the current language ("" for an unknown id); formatted with args when there are any.
     public string GetText(int id, params object[] args)
     {
         string[] texts;
@@ -46,11 +46,6 @@ public class StringDataManager
         }
 
         string text = texts[(int)Language];
-        if (text.Length == 0)
-        {
-            text = texts[(int)Language.English];
-        }
-
         if (args.Length > 0)
         {
             text = string.Format(text, args);
