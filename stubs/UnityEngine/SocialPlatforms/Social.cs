@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Social (Unity Social API): forwards to the active platform. Until a platform is
-// activated (GooglePlayGames.PlayGamesPlatform.Activate) the built-in one is used, where sign-in fails too.
+// Stand-in for UnityEngine.Social (Unity Social API): forwards to the active platform, the one that
+// GooglePlayGames.PlayGamesPlatform.Activate sets (the game activates it at the title, before any other use).
 using System;
 using UnityEngine.SocialPlatforms;
 
@@ -7,20 +7,7 @@ namespace UnityEngine
 {
     public static class Social
     {
-        private static ISocialPlatform _active;
-
-        public static ISocialPlatform Active
-        {
-            get
-            {
-                if (_active == null)
-                {
-                    _active = new NoSocialPlatform();
-                }
-                return _active;
-            }
-            set { _active = value; }
-        }
+        public static ISocialPlatform Active { get; set; }
 
         public static ILocalUser localUser
         {
@@ -45,55 +32,6 @@ namespace UnityEngine
         public static void ShowLeaderboardUI()
         {
             Active.ShowLeaderboardUI();
-        }
-    }
-}
-
-namespace UnityEngine.SocialPlatforms
-{
-    // The built-in platform: no service behind it, so nobody signs in and nothing is reported.
-    internal class NoSocialPlatform : ISocialPlatform, ILocalUser
-    {
-        public ILocalUser localUser
-        {
-            get { return this; }
-        }
-
-        public bool authenticated
-        {
-            get { return false; }
-        }
-
-        public void Authenticate(Action<bool> callback)
-        {
-            if (callback != null)
-            {
-                callback(false);
-            }
-        }
-
-        public void ReportScore(long score, string board, Action<bool> callback)
-        {
-            if (callback != null)
-            {
-                callback(false);
-            }
-        }
-
-        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-        {
-            if (callback != null)
-            {
-                callback(false);
-            }
-        }
-
-        public void ShowAchievementsUI()
-        {
-        }
-
-        public void ShowLeaderboardUI()
-        {
         }
     }
 }
