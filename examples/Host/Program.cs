@@ -18,7 +18,7 @@ class HostMain
             switch (words[0])
             {
                 case "tap":
-                    GameObject target = words.Length > 1 ? EngineLoop.FindActive(words[1]) : null;
+                    GameObject target = words.Length > 1 ? EngineLoop.FindActive(words[1], words.Length > 2 ? (int)Number(words, 2) : 1) : null;
                     if (target == null)
                     {
                         Console.WriteLine("no active object at " + (words.Length > 1 ? words[1] : ""));
@@ -29,11 +29,11 @@ class HostMain
                     break;
                 case "touch":
                     EngineLoop.Touch(Number(words, 1), Number(words, 2));
-                    EngineLoop.Run(2 * Time.deltaTime);
+                    EngineLoop.Run(2 * EngineLoop.FrameStep);
                     break;
                 case "swipe":
                     EngineLoop.Drag(Number(words, 1), Number(words, 2), Number(words, 3), Number(words, 4));
-                    EngineLoop.Run(3 * Time.deltaTime);
+                    EngineLoop.Run(3 * EngineLoop.FrameStep);
                     break;
                 case "key":
                     EngineLoop.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
@@ -51,7 +51,7 @@ class HostMain
                     }
                     break;
                 default:
-                    Console.WriteLine("commands: tap PATH | touch X Y | swipe X Y TOX TOY | key NAME | wait SECONDS | show");
+                    Console.WriteLine("commands: tap PATH [N] | touch X Y | swipe X Y TOX TOY | key NAME | wait SECONDS | show");
                     break;
             }
         }

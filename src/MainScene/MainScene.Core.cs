@@ -138,7 +138,7 @@ public partial class MainScene : BaseScene, ITouchListener
             }
         }
 
-        if (Input.GetKeyDown(KeyCode.Escape) && Static == this && !_isPopUpUI)
+        if (Input.GetKeyDown(KeyCode.Escape) && Static == this && !_isPopUpUI && !MessagePanelComponent.IsCreate)
         {
             QuitGame();
         }

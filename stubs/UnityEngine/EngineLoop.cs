@@ -110,11 +110,12 @@ namespace UnityEngine
             Input.QueueKey(key);
         }
 
-        public static GameObject FindActive(string pathSuffix)
+        // The nth (from 1) active object whose path ends with pathSuffix, in the order the objects were made.
+        public static GameObject FindActive(string pathSuffix, int nth = 1)
         {
             foreach (GameObject go in _objects.ToArray())
             {
-                if (go.activeInHierarchy && PathMatches(go, pathSuffix))
+                if (go.activeInHierarchy && PathMatches(go, pathSuffix) && --nth == 0)
                 {
                     return go;
                 }

@@ -194,6 +194,36 @@ public class AfterRunTests
     }
 
     [Fact]
+    public void TheBackKeyPausesTheBonusStageAndExitGoesBackToTheLobby()
+    {
+        MiniGameMain game = EnterBonusStage();
+        WaitForCountDown(game);
+        UILabel timeLabel = game.GameScene.MiniGameUIWidgets.TimeLabel;
+        float hp = game.Monster.StatInfo.HP;
+
+        EngineLoop.Key(KeyCode.Escape);
+        EngineLoop.Step();
+        Punch(3);
+        string time = timeLabel.text;
+        EngineLoop.Run(3f);
+        Assert.True(game.GameScene.PopUpObjects.PopUp.activeSelf);
+        Assert.Equal(time, timeLabel.text);
+        Assert.Equal(hp, game.Monster.StatInfo.HP);
+
+        Game.Tap("PopUpObjects/ContinueButton");
+        Punch(1);
+        Assert.Equal(hp - 1, game.Monster.StatInfo.HP);
+        EngineLoop.Run(1.5f);
+        Assert.NotEqual(time, timeLabel.text);
+
+        EngineLoop.Key(KeyCode.Escape);
+        EngineLoop.Step();
+        Game.Tap("PopUpObjects/ExitButton");
+        RunUntil(() => MainScene.Static != null, 5f);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void ADropGroupWithoutChanceDropsNothing()
     {
         MiniGameMain game = EnterBonusStage(() =>

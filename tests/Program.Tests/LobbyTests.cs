@@ -172,6 +172,11 @@ public class LobbyTests
         Assert.Equal(before.SetId, rangerData.RangerDesc.SetId);
         Assert.Equal(1, rangerData.Level);
         Assert.Equal(100000 - Persistent.Static.CostDataManager.GetCostData("CHADE_B").Price, MyData.Gold);
+        Assert.Equal("Lv. 1 " + Text(rangerData.RangerDesc.Name), Lobby.RangerInfoObjects.RangerName.text);
+
+        // the character's icon still selects it at its new grade
+        Game.Tap("RangerInfoObjects/Character1Icon");
+        Assert.Same(rangerData, Lobby.SelectRanger.RangerData);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -186,21 +191,23 @@ public class LobbyTests
 
         Game.Tap("RangerSelectObjects/Ranger1SelectButton");
         Game.Tap("RangerInfoObjects/EquipmentSlotBG1");
-        Assert.NotNull(EngineLoop.FindActive("EquipListObjects/Grid/1/Name"));
+        Game.Tap("EquipListObjects/Grid/1");
+        Assert.Equal(EngineLoop.FindActive("EquipListObjects/Grid/1").transform.localPosition + Vector3.up * 224,
+            Lobby.EquipListObjects.SelectBorder.transform.localPosition);
         Game.Tap("EquipListObjects/EquipButton");
-        Assert.Equal(6, MyData.Slot1RangerData.EquipItem1Id);
-        Assert.Equal(8, MyData.MyEquipItemDataList.Single().Id);
+        Assert.Equal(8, MyData.Slot1RangerData.EquipItem1Id);
+        Assert.Equal(6, MyData.MyEquipItemDataList.Single().Id);
 
         Game.Tap("RangerInfoObjects/EquipmentSlotBG2");
         Game.Tap("EquipListObjects/SellButton");
         EngineLoop.Run(0.2f);
 
         Assert.Empty(MyData.MyEquipItemDataList);
-        Assert.Equal(1000 + Persistent.Static.EquipItemManager.GetEquipItemDesc(8).SellPrice, MyData.Gold);
+        Assert.Equal(1000 + Persistent.Static.EquipItemManager.GetEquipItemDesc(6).SellPrice, MyData.Gold);
         Assert.Empty(EngineLoop.Exceptions);
         Game.StartTitle();
         Assert.Empty(MyData.MyEquipItemDataList);
-        Assert.Equal(6, MyData.Slot1RangerData.EquipItem1Id);
+        Assert.Equal(8, MyData.Slot1RangerData.EquipItem1Id);
     }
 
     [Fact]
@@ -291,6 +298,21 @@ public class LobbyTests
         Confirm();
 
         Assert.Equal(Grade.A, MyData.MyRangerDataList.Last().RangerDesc.Grade);
+
+        foreach (Grade grade in new[] { Grade.S, Grade.A, Grade.B })
+        {
+            weights.GetGradeWeight(grade).RewardPointWeight = 0f;
+            weights.GetGradeWeight(grade).ItemCashWeight = 100f;
+        }
+        weights.GetGradeWeight(Grade.B).RewardPointWeight = 100f;
+        MyData.RewardPoint = 1000;
+        EngineLoop.Run(5f);
+        Game.Tap("InfoScreenObjects/ConfirmButton");
+        EngineLoop.Run(2.5f);
+        Game.Tap("GachaObjects/RewardPointGachaButton");
+        Confirm();
+
+        Assert.Equal(Grade.B, MyData.MyEquipItemDataList.Last().EquipItemDesc.Grade);
     }
 
     [Fact]
@@ -343,6 +365,9 @@ public class LobbyTests
         EngineLoop.Run(1f);
         Game.Tap("OptionObjects/MusicButton");
         Assert.True(Lobby.GetComponent<AudioSource>().isPlaying);
+        Assert.False(Lobby.OptionObjects.LanguageSelectPopup.activeSelf);
+        Game.Tap("OptionObjects/LanguageButton");
+        Assert.True(Lobby.OptionObjects.LanguageSelectPopup.activeSelf);
         Game.Tap("OptionObjects/KoreanButton");
         EngineLoop.Run(2f);
         Assert.Equal("Kor", PlayerPrefs.GetString("Language"));
@@ -387,6 +412,26 @@ public class LobbyTests
         EngineLoop.Run(2f);
         Assert.Equal(hardMode, Persistent.Static.IsHardMode);
         Assert.Equal("GameScene", Persistent.Static.CurrentSceneName);
+    }
+
+    [Fact]
+    public void LeaderRevivalIsSoldForRubiesAndRefusedWhenRubiesAreShort()
+    {
+        StartLobby();
+        ItemDesc item = Persistent.Static.ItemDescManager.GetShopItemList()[3];
+        CostData cost = Persistent.Static.CostDataManager.GetCostData(item.CostDefineId);
+        MyData.Cash = (int)cost.Price;
+
+        Game.Tap("MenuObjects/StartButton");
+        UICamera.Tap(EngineLoop.FindActive("WaitingRoomObjects/ShopPanel/UITexture", 4));
+        UICamera.Tap(EngineLoop.FindActive("WaitingRoomObjects/ShopPanel/UITexture", 4));
+
+        Assert.Equal((int)ItemType.Item_Restore, item.Id);
+        Assert.Equal(CostType.Cash, cost.CostType);
+        Assert.Equal(1, MyData.MyStartItemDictionary[item.Id].Count);
+        Assert.Equal(0, MyData.Cash);
+        Assert.Equal(1000, MyData.Gold);
+        Assert.NotNull(EngineLoop.FindActive("MessagePanel(Clone)/ConfirmButton"));
     }
 
     [Fact]

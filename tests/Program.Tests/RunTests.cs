@@ -267,6 +267,33 @@ public class RunTests
         Assert.Empty(EngineLoop.Exceptions);
     }
 
+    [Fact]
+    public void TheBackKeyPausesTheRunContinueGoesOnAndExitEndsItWithWhatWasGot()
+    {
+        GameMain game = StartRun();
+        Ranger leader = game.FirstRanger;
+        EngineLoop.Run(1f);
+
+        Press(KeyCode.Escape);
+        Assert.True(game.GameScene.PopUpObjects.PopUp.activeSelf);
+        float x = leader.Position.x;
+        EngineLoop.Run(2f);
+        Press(KeyCode.Z);
+        Assert.Equal(x, leader.Position.x);
+        Assert.False(leader.IsFirstJumping);
+
+        Game.Tap("PopUpObjects/ContinueButton");
+        EngineLoop.Run(0.5f);
+        Assert.False(game.GameScene.PopUpObjects.PopUp.activeSelf);
+        Assert.True(leader.Position.x > x);
+
+        Press(KeyCode.Escape);
+        Game.Tap("PopUpObjects/ExitButton");
+        RunUntil(() => Persistent.Static.CurrentSceneName == "ResultScene", 3f);
+        Assert.InRange(Persistent.Static.LastPlayGameResult.MoveScore, 1, 15);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
     //---------------------------------------------------------
     // helpers
 

@@ -76,6 +76,25 @@ public class StoreTests : IDisposable
     }
 
     [Fact]
+    public void TheGoldX2PackAsksTheBillingSideAndIsRefusedOnceOwned()
+    {
+        Game.NewSave();
+        Game.StartLobby();
+        Game.Tap("MenuObjects/CashStoreButton");
+
+        BuyCashPack(6);
+        Assert.Equal("Purchase canceled.", PopupMessage());
+        Assert.False(MyData.MyStartItemDictionary.ContainsKey((int)StartItem.EpicDust));
+        Game.Tap("MessagePanel(Clone)/ConfirmButton");
+
+        MyData.MyStartItemDictionary.Add((int)StartItem.EpicDust, new StartItemData { Id = (int)StartItem.EpicDust, Count = 1 });
+        Game.Tap("StoreObjects/Cash6");
+        Assert.Equal(Persistent.Static.StringDataManager.GetText(7229), PopupMessage());
+        Assert.Null(EngineLoop.FindActive("MessagePanel(Clone)/CancelButton"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void APaidAnswerGrantsThePacksRubiesOnce()
     {
         Game.NewSave();
@@ -206,6 +225,10 @@ public class StoreTests : IDisposable
         PressBack();
         Assert.False(Application.isQuitRequested);
         Game.Tap("StoreObjects/CloseButton");
+        Game.Tap("MenuObjects/APStoreButton");
+        PressBack();
+        Assert.False(Application.isQuitRequested);
+        Game.Tap("MessagePanel(Clone)/ConfirmButton");
         PressBack();
 
         Assert.True(Application.isQuitRequested);

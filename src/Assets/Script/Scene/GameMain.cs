@@ -181,10 +181,11 @@ public class GameMain : MonoBehaviour, ITouchListener
     {
         UIHelper.RegisterUIButtonHandler(GameScene.UIWidgets.JumpButton, gameObject, OnPressJumpButton, UIButtonMessage.Trigger.OnPress);
         UIHelper.RegisterUIButtonHandler(GameScene.UIWidgets.AttackButton, gameObject, OnPressAttackButton, UIButtonMessage.Trigger.OnPress);
+        UIHelper.RegisterUIButtonHandler(GameScene.PopUpObjects.ContinueButton, gameObject, () => GameScene.SetPause(false), UIButtonMessage.Trigger.OnClick);
+        UIHelper.RegisterUIButtonHandler(GameScene.PopUpObjects.ExitButton, gameObject, OnClickExit, UIButtonMessage.Trigger.OnClick);
 
         GameScene.UIWidgets.BlackBG.alpha = 0;
         GameScene.UIWidgets.BlackBG.gameObject.SetActive(false);
-        GameScene.PopUpObjects.PopUp.SetActive(false);
 
         GameScene.UIWidgets.ContinueButtonLabel.text = Persistent.Static.StringDataManager.GetText(7124);
         GameScene.UIWidgets.ExitButtonLabel.text = Persistent.Static.StringDataManager.GetText(7125);
@@ -336,6 +337,11 @@ public class GameMain : MonoBehaviour, ITouchListener
 
     void Update()
     {
+        if (Input.GetKeyDown(KeyCode.Escape) && IsStartGame && !IsGameEnded)
+        {
+            GameScene.SetPause(true);
+        }
+
         if (Input.GetKeyDown(KeyCode.Z))
         {
             OnPressJumpButton();
@@ -346,7 +352,7 @@ public class GameMain : MonoBehaviour, ITouchListener
             OnPressAttackButton();
         }
 
-        if (!IsStartGame)
+        if (!IsStartGame || IsPaused())
         {
             return;
         }
@@ -388,12 +394,25 @@ public class GameMain : MonoBehaviour, ITouchListener
 
     private bool CanControl()
     {
-        if (!IsStartGame || IsGameEnded || IsFixedCamera || IsDropRanger)
+        if (!IsStartGame || IsGameEnded || IsFixedCamera || IsDropRanger || IsPaused())
         {
             return false;
         }
 
         return !FirstRanger.IsDied && !FirstRanger.IsContainsStateModifier(StateType.Rush);
+    }
+
+    private bool IsPaused()
+    {
+        return GameScene.PopUpObjects.PopUp.activeSelf;
+    }
+
+    // Exit on the pause popup ends the run as a game over does.
+    private void OnClickExit()
+    {
+        GameScene.SetPause(false);
+        IsGameEnded = true;
+        StartCoroutine(EndGame());
     }
 
     private void OnPressJumpButton()

@@ -31,6 +31,8 @@ public class GameScene : BaseScene
     public class PopUpObject
     {
         public GameObject PopUp;
+        public GameObject ContinueButton;
+        public GameObject ExitButton;
     }
 
     // the depth of the play plane (rangers, monsters, ground and items live on z = 5)
@@ -55,6 +57,8 @@ public class GameScene : BaseScene
     {
         Persistent.Init();
         Init();
+        // the pause popup is closed at start
+        SetPause(false);
 
         InitMainCamera();
         CreateAnchor("UIAnchor_HP");
@@ -96,6 +100,14 @@ public class GameScene : BaseScene
     {
         GameObject anchor = new GameObject(anchorName);
         anchor.transform.parent = transform;
+    }
+
+    // The pause popup over the black background; play stops while it is up.
+    public void SetPause(bool isPause)
+    {
+        PopUpObjects.PopUp.SetActive(isPause);
+        UIWidgets.BlackBG.gameObject.SetActive(isPause);
+        Time.timeScale = isPause ? 0f : 1f;
     }
 
     // visible world height at the play plane

@@ -276,6 +276,7 @@ public partial class MainScene : BaseScene, ITouchListener
 		var nextRangerDesc = Persistent.Static.RangerDescManager.GetNextGradeRangerDesc(SelectRanger.RangerDesc);
 		SelectRanger.RangerData.Id = nextRangerDesc.Id;
 		SelectRanger.RangerData.Level = 1;
+		SelectRanger.Level = SelectRanger.RangerData.Level;
 		SelectRanger.RangerData.RangerDesc = nextRangerDesc;
 		SelectRanger.RangerDesc = nextRangerDesc;
 

@@ -356,7 +356,7 @@ public partial class MainScene : BaseScene, ITouchListener
         MyData.ConsumeRewardPoint((int)costData.Price);
         this.GoodsObjects.RewardPoint.text = MyData.RewardPoint.ToString();
 
-        Grade grade = this.GetGradeGacha(GachaType.CashEquipment);
+        Grade grade = this.GetGradeGacha(GachaType.RewardPoint);
         EquipItemDesc equipItemDesc = Persistent.Static.EquipItemManager.GetRandomEquipItemDesc(grade);
         MyData.AddNewEquipItem(equipItemDesc);
 
