@@ -352,7 +352,7 @@ public class GameMain : MonoBehaviour, ITouchListener
             OnPressAttackButton();
         }
 
-        if (!IsStartGame || IsPaused())
+        if (!IsStartGame || GameScene.IsPaused)
         {
             return;
         }
@@ -394,17 +394,12 @@ public class GameMain : MonoBehaviour, ITouchListener
 
     private bool CanControl()
     {
-        if (!IsStartGame || IsGameEnded || IsFixedCamera || IsDropRanger || IsPaused())
+        if (!IsStartGame || IsGameEnded || IsFixedCamera || IsDropRanger || GameScene.IsPaused)
         {
             return false;
         }
 
         return !FirstRanger.IsDied && !FirstRanger.IsContainsStateModifier(StateType.Rush);
-    }
-
-    private bool IsPaused()
-    {
-        return GameScene.PopUpObjects.PopUp.activeSelf;
     }
 
     // Exit on the pause popup ends the run as a game over does.

@@ -102,6 +102,11 @@ public class GameScene : BaseScene
         anchor.transform.parent = transform;
     }
 
+    public bool IsPaused
+    {
+        get { return PopUpObjects.PopUp.activeSelf; }
+    }
+
     // The pause popup over the black background; play stops while it is up.
     public void SetPause(bool isPause)
     {
