@@ -79,6 +79,8 @@ public class LobbyTests
 
         Game.Tap("RangerSelectObjects/Ranger1SelectButton");
         Assert.True(Lobby.RangerInfoObjects.RangerInfo.activeSelf);
+        Game.Tap("RangerInfoObjects/Character3Icon"); // not bought: the selection stays
+        Assert.Equal(1, Lobby.SelectRanger.RangerData.Id);
         Game.Tap("RangerInfoObjects/Character2Icon");
         Game.Tap("RangerInfoObjects/SelectButton");
 
@@ -389,6 +391,11 @@ public class LobbyTests
         Game.Tap("RankObjects/LobbyBackButton");
         EngineLoop.Run(1f);
         Assert.Equal(0f, Lobby.MenuObjects.MovePanel.transform.localPosition.x);
+
+        // a touch already down when a touch manager begins to follow touches is left alone
+        EngineLoop.Drag(100f, 300f, 900f, 300f);
+        EngineLoop.Run(2 * EngineLoop.FrameStep);
+        new TouchManager().UpdateTouch();
         Assert.Empty(EngineLoop.Exceptions);
     }
 
