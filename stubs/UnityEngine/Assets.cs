@@ -49,6 +49,7 @@ namespace UnityEngine
         }
 
         public void SetColor(string propertyName, Color color) { _values[propertyName] = color; }
+        public Color GetColor(string propertyName) { object color; return _values.TryGetValue(propertyName, out color) ? (Color)color : default(Color); }
         public void SetTexture(string propertyName, Texture texture) { _values[propertyName] = texture; }
         public void SetTextureOffset(string propertyName, Vector2 offset) { _values[propertyName + "_Offset"] = offset; }
 
@@ -96,6 +97,8 @@ namespace UnityEngine
             get { return (Material[])_materials.Clone(); }
             set { _materials = (Material[])value.Clone(); }
         }
+
+        public Material[] sharedMaterials { get { return (Material[])_materials.Clone(); } }
     }
 
     public class MeshRenderer : Renderer

@@ -97,6 +97,17 @@ public class RunTests
         RunUntil(() => box.IsDied, 0.5f);
         EngineLoop.Run(0.2f);
         Assert.Contains(ActiveItems(), item => item.GetComponent<Rigidbody>().useGravity);
+        // a drop whose chances are all 0 drops nothing, drop 5 included
+        DropData noChance = Persistent.Static.DropDataManager.GetDropData(Persistent.Static.NPCDataManager.GetNPCData(8).DropGroup1);
+        noChance.Drop1Prob = noChance.Drop2Prob = noChance.Drop3Prob = noChance.Drop4Prob = noChance.Drop5Prob = 0f;
+        int items = ActiveItems().Count;
+        noChance.Drop(box.Position);
+        Assert.Equal(items, ActiveItems().Count);
+        // paused while it fades out, the box is released whole for its next use
+        Press(KeyCode.Escape);
+        RunUntil(() => box.IsRealese, 3f);
+        Assert.All(box.MeshList, mesh => Assert.Equal(1f, mesh.material.GetColor("_Color").a));
+        Game.Tap("PopUpObjects/ContinueButton");
 
         CharacInfo walker = null;
         RunUntil(() => (walker = FindMonster("Monster01")) != null && walker.Position.x - leader.Position.x < 3.5f, 6f);

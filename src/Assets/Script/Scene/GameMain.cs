@@ -771,6 +771,12 @@ public class GameMain : MonoBehaviour, ITouchListener
 
     private void ChangeRanger()
     {
+        // the run was already ended (Exit on the pause popup) during the knockback
+        if (IsGameEnded)
+        {
+            return;
+        }
+
         Ranger deadRanger = FirstRanger;
         if (SecondRanger != null)
         {
@@ -963,7 +969,7 @@ public class GameMain : MonoBehaviour, ITouchListener
             hpHeight = npcData.HpHeight5;
         }
 
-        CharacInfo monster = GetReleasedMonster(npcData);
+        CharacInfo monster = GetReleasedMonster(npcData, modelName);
         if (monster != null)
         {
             // Init looks the CharacterComponent up, which an inactive object does not give
@@ -999,12 +1005,12 @@ public class GameMain : MonoBehaviour, ITouchListener
         AIManager.AddNewAI(monster);
     }
 
-    private CharacInfo GetReleasedMonster(NPCData npcData)
+    private CharacInfo GetReleasedMonster(NPCData npcData, string modelName)
     {
         foreach (CharacInfo monster in _monsterPool)
         {
             AIController aiController = monster.ICharacterController as AIController;
-            if (aiController != null && aiController.NPCData.Id == npcData.Id)
+            if (aiController != null && aiController.NPCData.Id == npcData.Id && monster.GameObject.name == modelName + "(Clone)")
             {
                 _monsterPool.Remove(monster);
                 return monster;
