@@ -627,11 +627,11 @@ public partial class MainScene : BaseScene, ITouchListener
 		messagePanelComponent.SetVisibleUI(MessagePanelComponent.MessageType.YesNo);
 		messagePanelComponent.SetConfirmButton(new UiButtonHandler(this.SellEquipmentItem));
 		EquipItemDesc equipItemDesc = Persistent.Static.EquipItemManager.GetEquipItemDesc(this.SelectEquipData.Id);
-		string text = this.StringDataManager.GetText(equipItemDesc.Name);
+		string itemName = this.StringDataManager.GetText(equipItemDesc.Name);
 		int sellPrice = equipItemDesc.SellPrice;
 		string message = this.StringDataManager.GetText(7093, new object[]
 		{
-			text,
+			itemName,
 			sellPrice
 		});
 		messagePanelComponent.SetMessage(message);

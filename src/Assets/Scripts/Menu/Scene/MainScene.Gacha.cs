@@ -804,9 +804,9 @@ public partial class MainScene : BaseScene, ITouchListener
 
         this.InfoScreenObjects.InfoScreen.SetActive(false);
 
-        UIScaleIncreaseComponent com = this.InfoScreenObjects.InfoScreen.GetComponent<UIScaleIncreaseComponent>();
-        if (com != null)
-            com.Reset();
+        UIScaleIncreaseComponent scaleComponent = this.InfoScreenObjects.InfoScreen.GetComponent<UIScaleIncreaseComponent>();
+        if (scaleComponent != null)
+            scaleComponent.Reset();
 
         this.InfoScreenObjects.ItemSlots.SetActive(false);
 
