@@ -486,7 +486,7 @@ public partial class MainScene : BaseScene, ITouchListener
 		}
 		else if (costData.CostType == CostType.Gold)
 		{
-			if (costData.Price > (long)this.MyData.Gold)
+			if (costData.Price > this.MyData.Gold)
 			{
 				this.RangerInfoObjects.UpgradeButton.hoverSprite = "LevelUpButtonX";
 				this.RangerInfoObjects.UpgradeButton.normalSprite = "LevelUpButtonX";
@@ -505,7 +505,7 @@ public partial class MainScene : BaseScene, ITouchListener
 		}
 		else if (costData.CostType == CostType.Cash)
 		{
-			if (costData.Price > (long)this.MyData.Cash)
+			if (costData.Price > this.MyData.Cash)
 			{
 				this.RangerInfoObjects.UpgradeButton.hoverSprite = "LevelUpButtonX";
 				this.RangerInfoObjects.UpgradeButton.normalSprite = "LevelUpButtonX";
