@@ -459,7 +459,7 @@ public partial class MainScene : BaseScene, ITouchListener
 		else
 		{
 			var level = SelectRanger.RangerData.Level + 1;
-			var key = "UPGRADE_LEVEL" + +level + "_" + SelectRanger.RangerDesc.Grade;
+			var key = "UPGRADE_LEVEL" + level + "_" + SelectRanger.RangerDesc.Grade;
 			var cost = Persistent.Static.CostDataManager.GetCostData(key);
 
 			var messagePanel = MessagePanelComponent.CreateMessagePanel();
