@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using LorvoFen.Ext;
 
 public class QuadPool
 {
