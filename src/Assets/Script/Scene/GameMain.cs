@@ -799,7 +799,7 @@ public class GameMain : MonoBehaviour, ITouchListener
         {
             // the revive item: the leader gets up and rushes for 2 s (MapManager uses UseReviveItem up)
             deadRanger.SetDie(false);
-            deadRanger.Position = new Vector3(FirstRangerTargetX(), 2f, 5f);
+            deadRanger.Position = new Vector3(FirstRangerTargetX(), 2f, GameScene.PlayDepth);
             deadRanger.Velocity = Vector3.zero;
             AddUnbeatable(deadRanger);
             MapManager.CreateRushGroundPattern(2f);
@@ -868,10 +868,10 @@ public class GameMain : MonoBehaviour, ITouchListener
             }
         }
 
-        Vector3 position = new Vector3(FirstRanger.Position.x, DropHeight, 5f);
+        Vector3 position = new Vector3(FirstRanger.Position.x, DropHeight, GameScene.PlayDepth);
         if (dropGround != null)
         {
-            position = new Vector3(dropGround.X, dropGround.Y + GroundTopHeight + DropHeight, 5f);
+            position = new Vector3(dropGround.X, dropGround.Y + GroundTopHeight + DropHeight, GameScene.PlayDepth);
         }
 
         FirstRanger.Position = position;
@@ -992,7 +992,7 @@ public class GameMain : MonoBehaviour, ITouchListener
         monster.AIInit(npcData, MapManager.CurrentStageInfo, hpHeight, modelSound);
         monster.ICharacterController = new AIController(monster, npcData);
         monster.GameObject.transform.localRotation = Quaternion.Euler(0, 270, 0);
-        monster.Position = new Vector3(spawnInfo.X, spawnInfo.Y, 5f);
+        monster.Position = new Vector3(spawnInfo.X, spawnInfo.Y, GameScene.PlayDepth);
         monster.SetVisibleShadow(!isDrop);
 
         // monsters dropped by a killed monster or box jump out of it

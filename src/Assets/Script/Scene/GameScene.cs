@@ -36,7 +36,7 @@ public class GameScene : BaseScene
     }
 
     // the depth of the play plane (rangers, monsters, ground and items live on z = 5)
-    private const float PlayDepth = 5f;
+    public const float PlayDepth = 5f;
 
     public GameMaterial Materials;
     public Camera Camera;
