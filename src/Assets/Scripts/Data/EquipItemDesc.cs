@@ -33,13 +33,13 @@ public class EquipItemDesc
     // Attack added by the skills with function 114 (attack increase), as RangerFactory.GetTotalAttack counts ranger skills.
     public float GetIncreaseAttackValue()
     {
-        return GetFunctionValue(114);
+        return GetFunctionValue((int)StateType.AttackDamageIncrease);
     }
 
     // Attack-speed ratio of the skills with function 115 (attack-speed increase).
     public float GetIncreaseAttackSpeedValue()
     {
-        return GetFunctionValue(115);
+        return GetFunctionValue((int)StateType.AttackSpeedIncrease);
     }
 
     private float GetFunctionValue(int function)
