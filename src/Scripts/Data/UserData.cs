@@ -120,8 +120,8 @@ public class UserData
         LoadIdList(PlayerPrefs.GetString("GetEquipItemList"), GetEquipItemList);
     }
 
-    // Writes the whole profile and flushes PlayerPrefs to disk. What the flag chose in the original is not
-    // visible in the game's code (Persistent.Save passes true, the scenes false or nothing); both save alike.
+    // Writes the whole profile and flushes PlayerPrefs to disk. Persistent.Save passes true, the scenes false or
+    // nothing; both save alike.
     public void Save(bool isForce = false)
     {
         PlayerPrefs.SetInt("Gold", Gold);
